@@ -204,6 +204,8 @@ public class game : MonoBehaviour
 
     public virtual void RestartLevel()
     {
+        PlayerPrefs.SetInt("Restart", 1);
+        Application.LoadLevel(1);
     }
 
     public virtual void LoadNewLevel()

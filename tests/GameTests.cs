@@ -56,6 +56,23 @@ public class GameTests
         Assert.Contains("button playagainbutton Play Again", GUI.drawn);
         Assert.DoesNotContain("button pausebutton", GUI.drawn);
         AssertControlsOff();
+        PlayerPrefs.SetInt("Restart", 0);
+        var timedOut = Host.level;
+        Assert.True(Host.Run("wait 2.1"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Restart"));
+        Assert.NotSame(timedOut, Host.level);
+    }
+
+    [Fact]
+    public void TimeoutThatCoincidesWithParkingRestartsTheLevel()
+    {
+        NewLevel(0);
+        PlayerPrefs.SetInt("Restart", 0);
+        var timedOut = Host.level;
+        Host.Run("park");
+        Assert.True(Host.Run("wait 2.1"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Restart"));
+        Assert.NotSame(timedOut, Host.level);
     }
 
     [Fact]
