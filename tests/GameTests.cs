@@ -21,6 +21,16 @@ public class GameTests
         Assert.Equal(1, PlayerPrefs.GetInt("displayads"));
     }
 
+    // timerDelay later, level 1 is loaded anew with "Restart" at 1, not the main menu.
+    private static void AssertRestartsAfterTheDelay()
+    {
+        PlayerPrefs.SetInt("Restart", 0);
+        var timedOut = Host.level;
+        Assert.True(Host.Run("wait 2.1"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Restart"));
+        Assert.NotSame(timedOut, Host.level);
+    }
+
     [Fact]
     public void CountdownStepsDownAndShowsOnTheHud()
     {
@@ -56,23 +66,15 @@ public class GameTests
         Assert.Contains("button playagainbutton Play Again", GUI.drawn);
         Assert.DoesNotContain("button pausebutton", GUI.drawn);
         AssertControlsOff();
-        PlayerPrefs.SetInt("Restart", 0);
-        var timedOut = Host.level;
-        Assert.True(Host.Run("wait 2.1"));
-        Assert.Equal(1, PlayerPrefs.GetInt("Restart"));
-        Assert.NotSame(timedOut, Host.level);
+        AssertRestartsAfterTheDelay();
     }
 
     [Fact]
     public void TimeoutThatCoincidesWithParkingRestartsTheLevel()
     {
         NewLevel(0);
-        PlayerPrefs.SetInt("Restart", 0);
-        var timedOut = Host.level;
         Host.Run("park");
-        Assert.True(Host.Run("wait 2.1"));
-        Assert.Equal(1, PlayerPrefs.GetInt("Restart"));
-        Assert.NotSame(timedOut, Host.level);
+        AssertRestartsAfterTheDelay();
     }
 
     [Fact]
