@@ -78,7 +78,7 @@ public class GameTests
     }
 
     [Fact]
-    public void CrashSignalShowsTheCrashPanelOnceAndIsCleared()
+    public void CrashSignalShowsTheCrashPanelAndIsCleared()
     {
         NewLevel(60);
         Host.Run("crash");
