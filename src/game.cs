@@ -141,7 +141,7 @@ public class game : MonoBehaviour
                 }
                 else
                 {
-                    timeLeft -= 1 * Time.deltaTime;
+                    timeLeft -= Time.deltaTime;
                 }
             }
 
@@ -167,7 +167,7 @@ public class game : MonoBehaviour
                 }
                 else
                 {
-                    timer += 1 * Time.deltaTime;
+                    timer += Time.deltaTime;
                 }
             }
 
