@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -438,20 +437,20 @@ public class game : MonoBehaviour
         string result = null;
         if (min < 10)
         {
-            result = RuntimeServices.op_Addition(RuntimeServices.op_Addition("0", min.ToString()), ":");
+            result = "0" + min.ToString() + ":";
         }
         else
         {
-            result = RuntimeServices.op_Addition(min.ToString(), ":");
+            result = min.ToString() + ":";
         }
 
         if (sec < 10)
         {
-            result = RuntimeServices.op_Addition(RuntimeServices.op_Addition(result, "0"), sec.ToString());
+            result = result + "0" + sec.ToString();
         }
         else
         {
-            result = RuntimeServices.op_Addition(result, sec.ToString());
+            result = result + sec.ToString();
         }
 
         return result;
